@@ -1,0 +1,6 @@
+namespace EVBERO.CommissionEngine.Core.Persistence.Interfaces
+{
+    public interface IUnitOfWork
+    {
+    }
+}
