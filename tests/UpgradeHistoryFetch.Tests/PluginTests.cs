@@ -1,6 +1,7 @@
 #region using
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 using EVBERO.CommissionEngine.Plugins.DataManager.UpgradeHistoryFetch;
 using EVBERO.CommissionEngine.Plugins.DataManager.UpgradeHistoryFetch.Dtos;
@@ -22,6 +23,7 @@ namespace UpgradeHistoryFetch.Tests
         [Fact]
         public async Task MapsEachRecordIntoActivationHistory()
         {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             var bag = new DataBag<object> { { Constant.Task_Parameter, Records(
                 new { UpgradeId = "U1", OldPlan = "Basic", NewPlan = "Pro", NewPrice = 129.99, UpgradeBy = "anna", UpgradeDate = "2026-03-15T10:30:00", SoldToParty = "S1" },
                 new { UpgradeId = "U2", NewPrice = "49.5", UpgradeDate = "2026-04-01" }) } };

@@ -92,7 +92,7 @@ namespace EVBERO.CommissionEngine.Plugins.DataManager.UpgradeHistoryFetch
 
                         var info = new CommissionUpgradeHistoryDto
                         {
-                            NewPrice = double.Parse(NewServicePrice),
+                            NewPrice = double.Parse(NewServicePrice, CultureInfo.InvariantCulture),
                             CreatedBy = CreatedBy,
                             NewPlan = NewServiceType,
                             OldPlan = OldServiceType,
