@@ -53,7 +53,7 @@ namespace EVBERO.CommissionEngine.Plugins.DataManager.UpgradeHistoryFetch
             #region MyRegion
             try
             {
-                List<CommissionUpgradeHistoryDto> commissionOrderHistoryView = new List<CommissionUpgradeHistoryDto>();
+                List<CommissionUpgradeHistoryDto> upgradeHistory = new List<CommissionUpgradeHistoryDto>();
                 dynamic requestData;
 
                 if (AdapterDataBag.ContainsKey(Constant.Previous_Plugin_Input)
@@ -79,8 +79,8 @@ namespace EVBERO.CommissionEngine.Plugins.DataManager.UpgradeHistoryFetch
                     foreach (var item in requestData)
                     {
                         dynamic itemData = JsonConvert.DeserializeObject(item);
-                        string StartDateString = itemData.UpgradeDate;
-                        DateTime.TryParseExact(StartDateString, DateUtils.DATE_FORMATS, CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces, out DateTime StartDate);
+                        string UpgradeDateString = itemData.UpgradeDate;
+                        DateTime.TryParseExact(UpgradeDateString, DateUtils.DATE_FORMATS, CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces, out DateTime UpgradeDate);
                         string SoldToParty = itemData.SoldToParty;
                         string NewServicePrice = itemData.NewPrice;
 
@@ -97,16 +97,16 @@ namespace EVBERO.CommissionEngine.Plugins.DataManager.UpgradeHistoryFetch
                             NewPlan = NewServiceType,
                             OldPlan = OldServiceType,
                             SoldToParty = SoldToParty,
-                            UpgradeDate = StartDate,
+                            UpgradeDate = UpgradeDate,
                             UpgradeId = UpgradeId,
 
                         };
-                        commissionOrderHistoryView.Add(info);
+                        upgradeHistory.Add(info);
 
                     }
                 }
                 await LongRunningOperationAsync();
-                string jsonString = JsonConvert.SerializeObject(commissionOrderHistoryView);
+                string jsonString = JsonConvert.SerializeObject(upgradeHistory);
 
 
                 result.ResultBag.ContextData.Add(Constant.Plugin_Process_Key_ActivationHistory, jsonString);
